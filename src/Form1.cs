@@ -258,7 +258,7 @@ namespace Minecraft_Launcher
             dirs.ForEach(dir => files.AddRange(Directory.GetFiles(dir)));
             files.RemoveAll(file => file.EndsWith(".rmc"));
 
-            WebClient client = new WebClient { BaseAddress = "https://updates.example/launcher/" + branch + "/" };
+            WebClient client = new WebClient { BaseAddress = Properties.Settings.Default.UpdateServer + branch + "/" };
 
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             ServicePointManager.Expect100Continue = true;
@@ -267,10 +267,10 @@ namespace Minecraft_Launcher
 
             var hashes = new Dictionary<string, string>();
             // The server list alternates a path line and a hash line. A trailing unpaired line is
-            // ignored. Entries under config\ count only when a config reset is requested, so local
+            // ignored. Entries under config count only when a config reset is requested, so local
             // settings survive.
             for (int i = 0; i < lines.Length - 1; i += 2)
-                if (ResetConfigCheckBox.Checked || !lines[i].StartsWith("config\\"))
+                if (ResetConfigCheckBox.Checked || !lines[i].StartsWith("config" + Path.DirectorySeparatorChar))
                     hashes.Add(lines[i], lines[i + 1]);
 
             SHA256 SHA256 = SHA256.Create();
@@ -331,7 +331,7 @@ namespace Minecraft_Launcher
                     continue;
                 }
                 Invoke(new Action(() => statusLabel.Text = "Скачивание " + file));
-                var index = file.LastIndexOf('\\');
+                var index = file.LastIndexOf(Path.DirectorySeparatorChar);
                 if (index > -1)
                 {
                     string dir = file.Remove(index);
@@ -378,6 +378,8 @@ namespace Minecraft_Launcher
             {
                 // Restarts so the new executable and mod list are loaded.
                 Process.Start(Application.ExecutablePath);
+                // This worker is still alive inside Invoke; OnClosing must not refuse this exit.
+                updateThread = null;
                 Application.Exit();
             }));
         }
