@@ -94,11 +94,13 @@ namespace Minecraft_Launcher
                     if (i > -1)
                     {
                         string dependencies = mod.DispalyName.Substring(i + 1);
-                        // Drops the closing ')' and splits on ", ". Each dependency must name a
-                        // mod still in Mods, otherwise Find returns null and the next line throws.
+                        // Drops the closing ')' and splits on ", ". A dependency that names no mod
+                        // in Mods (its file is missing) is skipped.
                         new List<string>(dependencies.Remove(dependencies.Length - 1).Split(new string[] { ", " }, StringSplitOptions.RemoveEmptyEntries)).ForEach(depByName =>
                         {
                             var dependedOnMod = Mods.Find((m) => m.ModName == depByName);
+                            if (dependedOnMod == null)
+                                return;
                             mod.DependiveBy.Add(dependedOnMod);
                             dependedOnMod.DependiveMods.Add(mod);
                         });

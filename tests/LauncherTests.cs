@@ -108,6 +108,10 @@ namespace Minecraft_Launcher
                 Assert.Equal(new[] { "", "Core", "Addon (Core)", "Extra (Addon)", "Builtin" }, Find<CheckedListBox>(form, "ModList").Items.Cast<string>());
                 Assert.Equal(new[] { true, true, true, false, true }, Ticks(form));
             }
+            // A mod still starts when a mod it depends on has lost its file.
+            File.Delete("mods/core.jar");
+            using (var form = Show(new Form1()))
+                Assert.Equal(new[] { "", "Addon (Core)", "Extra (Addon)", "Builtin" }, Find<CheckedListBox>(form, "ModList").Items.Cast<string>());
         }
 
         [Fact]
