@@ -172,16 +172,15 @@ namespace Minecraft_Launcher
                     if (mod.IsEnabled && mod.FileName[mod.FileName.Length - 1] == '_')
                     {
                         string oldName = mod.FileName;
-                        File.Move(
-                            oldName,
-                            mod.FileName = mod.FileName.Remove(mod.FileName.Length - 1));
+                        string newName = oldName.Remove(oldName.Length - 1);
+                        File.Move(oldName, newName);
+                        mod.FileName = newName;
                     }
                     else if (!mod.IsEnabled && mod.FileName[mod.FileName.Length - 1] != '_' && mod.FileName != "In minecraft.jar")
                     {
                         string oldName = mod.FileName;
-                        File.Move(
-                            oldName,
-                            mod.FileName += "_");
+                        File.Move(oldName, oldName + "_");
+                        mod.FileName = oldName + "_";
                     }
                 }
                 catch { }
