@@ -179,8 +179,9 @@ namespace Minecraft_Launcher
                     else if (!mod.IsEnabled && mod.FileName[mod.FileName.Length - 1] != '_' && mod.FileName != "In minecraft.jar")
                     {
                         string oldName = mod.FileName;
-                        File.Move(oldName, oldName + "_");
-                        mod.FileName = oldName + "_";
+                        string newName = oldName + "_";
+                        File.Move(oldName, newName);
+                        mod.FileName = newName;
                     }
                 }
                 catch { }
