@@ -78,7 +78,7 @@ namespace Minecraft_Launcher
                     Mod mod = new Mod
                     {
                         ModName = index > -1 ? lines[i].Remove(index) : lines[i],
-                        DispalyName = lines[i],
+                        DisplayName = lines[i],
                         FileName = lines[i + 1],
                         IsEnabled = lines[i + 2] == "True"
                     };
@@ -90,10 +90,10 @@ namespace Minecraft_Launcher
 
                 Mods.ForEach(mod =>
                 {
-                    int i = mod.DispalyName.IndexOf('(');
+                    int i = mod.DisplayName.IndexOf('(');
                     if (i > -1)
                     {
-                        string dependencies = mod.DispalyName.Substring(i + 1);
+                        string dependencies = mod.DisplayName.Substring(i + 1);
                         // Drops the closing ')' and splits on ", ". A dependency that names no mod
                         // in Mods (its file is missing) is skipped.
                         new List<string>(dependencies.Remove(dependencies.Length - 1).Split(new string[] { ", " }, StringSplitOptions.RemoveEmptyEntries)).ForEach(depByName =>
@@ -119,7 +119,7 @@ namespace Minecraft_Launcher
 
             ModList.SetItemChecked(0, Mods.Find(mod => mod.IsEnabled) != null);
 
-            Mods.ForEach(mod => ModList.Items.Add(mod.DispalyName));
+            Mods.ForEach(mod => ModList.Items.Add(mod.DisplayName));
 
             RefreshList();
         }
@@ -165,7 +165,7 @@ namespace Minecraft_Launcher
             List<string> Lines = new List<string> { branch };
             Mods.ForEach(mod =>
             {
-                Lines.Add(mod.DispalyName);
+                Lines.Add(mod.DisplayName);
 
                 try
                 {
@@ -359,7 +359,7 @@ namespace Minecraft_Launcher
             for (int i = 1; i < lines.Length - 2; i += 3)
             {
                 newLines.Add(lines[i]);
-                mod = Mods.Find(m => m.DispalyName == lines[i]);
+                mod = Mods.Find(m => m.DisplayName == lines[i]);
                 if (mod == null)
                 {
                     newLines.Add(lines[i + 1]);
@@ -652,7 +652,7 @@ namespace Minecraft_Launcher
             public List<Mod> DependiveMods = new List<Mod>();
             public List<Mod> DependiveBy = new List<Mod>();
             public string ModName;
-            public string DispalyName;
+            public string DisplayName;
             public string FileName;
             public bool IsEnabled;
 
