@@ -101,8 +101,8 @@ namespace Minecraft_Launcher
                             var dependedOnMod = Mods.Find((m) => m.ModName == depByName);
                             if (dependedOnMod == null)
                                 return;
-                            mod.DependiveBy.Add(dependedOnMod);
-                            dependedOnMod.DependiveMods.Add(mod);
+                            mod.Dependencies.Add(dependedOnMod);
+                            dependedOnMod.Dependents.Add(mod);
                         });
                     }
                 });
@@ -644,13 +644,13 @@ namespace Minecraft_Launcher
         }
 
         /// <summary>
-        /// DependiveBy holds the mods this one needs; DependiveMods holds the mods that need this
+        /// Dependencies holds the mods this one needs; Dependents holds the mods that need this
         /// one.
         /// </summary>
         class Mod
         {
-            public List<Mod> DependiveMods = new List<Mod>();
-            public List<Mod> DependiveBy = new List<Mod>();
+            public List<Mod> Dependents = new List<Mod>();
+            public List<Mod> Dependencies = new List<Mod>();
             public string ModName;
             public string DisplayName;
             public string FileName;
@@ -663,7 +663,7 @@ namespace Minecraft_Launcher
             public void Enable()
             {
                 IsEnabled = true;
-                DependiveBy.ForEach(mod => mod.Enable());
+                Dependencies.ForEach(mod => mod.Enable());
             }
 
             /// <summary>
@@ -672,7 +672,7 @@ namespace Minecraft_Launcher
             public void Disable()
             {
                 IsEnabled = false;
-                DependiveMods.ForEach(mod => mod.Disable());
+                Dependents.ForEach(mod => mod.Disable());
             }
 
             /// <summary>
