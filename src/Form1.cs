@@ -275,13 +275,13 @@ namespace Minecraft_Launcher
                 if (ResetConfigCheckBox.Checked || !lines[i].StartsWith("config" + Path.DirectorySeparatorChar))
                     hashes.Add(lines[i], lines[i + 1]);
 
-            SHA256 SHA256 = SHA256.Create();
+            SHA256 sha256 = SHA256.Create();
 
             // One tick per matched file plus one per leftover hash, so the bar can stop short of
             // Maximum.
             Invoke(new Action(() => updateProgressBar.Maximum = Math.Max(hashes.Count, files.Count)));
 
-            Action upd = new Action(() => updateProgressBar.Increment(1));
+            Action stepProgress = new Action(() => updateProgressBar.Increment(1));
 
             files.ForEach(file =>
             {
@@ -297,7 +297,7 @@ namespace Minecraft_Launcher
                     FileStream fstream = File.OpenRead(file);
                     // Uppercase hex without dashes, e.g. bytes 0A 1B give "0A1B". It must match
                     // the server's format exactly.
-                    string fileHash = BitConverter.ToString(SHA256.ComputeHash(fstream)).Replace("-", string.Empty);
+                    string fileHash = BitConverter.ToString(sha256.ComputeHash(fstream)).Replace("-", string.Empty);
                     fstream.Dispose();
                     if (fileHash != hashes[address])
                     {
@@ -313,7 +313,7 @@ namespace Minecraft_Launcher
                         }
                     }
                     hashes.Remove(address);
-                    Invoke(upd);
+                    Invoke(stepProgress);
                 }
                 else
                 {
@@ -322,14 +322,14 @@ namespace Minecraft_Launcher
                 }
             });
 
-            SHA256.Dispose();
+            sha256.Dispose();
 
             foreach (string file in hashes.Keys)
             {
                 // Server paths that resolve outside the game folder are counted but never written.
                 if (!IsInsideGameFolder(file))
                 {
-                    Invoke(upd);
+                    Invoke(stepProgress);
                     continue;
                 }
                 Invoke(new Action(() => statusLabel.Text = "Скачивание " + file));
@@ -341,7 +341,7 @@ namespace Minecraft_Launcher
                         Directory.CreateDirectory(dir);
                 }
                 client.DownloadFile(file, file);
-                Invoke(upd);
+                Invoke(stepProgress);
             }
 
             client.Dispose();
